@@ -37,7 +37,7 @@ internal class ModelContext : DbContext
     ///     Creates a new instance of this class
     /// </summary>
     /// <returns>A new data-context.</returns>
-    public ModelContext CreateNew()
+    public static ModelContext CreateNew()
     {
         // The native call returns an ANSI string pointer, which is read before being rebuilt as a
         // SQL Server connection string.
